@@ -30,7 +30,7 @@ public class Chest : MonoBehaviour
       chestButton = GetComponent<Button>();
 
       // Ticks are kept as a decimal string because PlayerPrefs has no 64-bit integer type.
-      lastChestOpen = ulong.Parse(PlayerPrefs.GetString("LastChestOpen"));
+      lastChestOpen = ulong.Parse(PlayerPrefs.GetString("LastChestOpen", "0"));
       {
         St.ChestOpened = PlayerPrefs.GetInt("ChestOpened");
       }
