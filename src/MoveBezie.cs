@@ -91,8 +91,8 @@ public class MoveBezie : MonoBehaviour
 
     float GetSpeedByCoordLength(float t)
     {
-        // Maps t to a segment; the clamp keeps t = 0 and t = 1 inside the table.
-        int index = (int)(t * subdivs) - 1;
+        // Maps t to a segment; the clamp keeps t = 1 inside the table.
+        int index = (int)(t * subdivs);
         index = Mathf.Clamp(index, 0, subdivs - 1);
         return _speedsByChordsLengths[index];
     }
