@@ -376,8 +376,6 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            // The click sound was already played above, so on this branch it plays twice.
-            SFXManager.Instance.PlaySoundClickMenu();
             Application.OpenURL(googlePlayLink);
         }
 
