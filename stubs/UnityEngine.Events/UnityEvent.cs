@@ -1,0 +1,22 @@
+// Stand-in for UnityEngine.Events: the listeners that the start hangs on buttons and sliders.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent
+    {
+        readonly List<UnityAction> listeners = new List<UnityAction>();
+        public void AddListener(UnityAction call) => listeners.Add(call);
+        public void Invoke() => listeners.ForEach(call => call());
+    }
+
+    public class UnityEvent<T0>
+    {
+        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
+        public void Invoke(T0 arg0) => listeners.ForEach(call => call(arg0));
+    }
+}
