@@ -92,6 +92,7 @@ public static class Player
         var music = Engine.FindAll<MusicManager>().First().GetComponent<AudioSource>();
         Console.WriteLine("music: " + (music.isPlaying ? music.clip.name : "off"));
         Console.WriteLine("banner: " + (Advertisement.Banner.isShowing ? "on" : "off"));
+        Console.WriteLine("background: " + Engine.FindAll<Camera>().First().backgroundColor);
         foreach (var text in Engine.FindAll<Text>().Where(t => t.text != "")) Console.WriteLine(text.name + ": " + text.text);
         Console.WriteLine("shown: " + string.Join(" ", Scenes.shown.Where(o => o.activeInHierarchy).Select(o => o.name)));
         var tiles = Engine.FindAll<Tile>().ToDictionary(t => t.name);

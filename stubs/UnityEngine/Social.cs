@@ -2,6 +2,7 @@
 // achievements and leaderboard scores are kept and printed, and the boards print what was reported.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -38,10 +39,7 @@ namespace UnityEngine
 
         public static void ShowAchievementsUI() => Console.WriteLine("achievements: " + string.Join(", ", achievements));
 
-        public static void ShowLeaderboardUI()
-        {
-            foreach (var score in scores) Console.WriteLine($"leaderboard {score.Key}: {score.Value}");
-        }
+        public static void ShowLeaderboardUI() => Console.WriteLine("leaderboard: " + string.Join(", ", scores.Select(s => s.Key + " " + s.Value)));
     }
 
     public class LocalUser
