@@ -80,13 +80,7 @@ public static class Scenes
         themes.slidderVolume = music.volumeSlider.GetComponent<Image>();
         themes.musicText = Txt("MusicText", menu.hideSettingimage);
 
-        menu.ThemePanel = themes.ThemePanel = Shown("ThemePanel", null, false);
-        for (int i = 0; i < palettes.Length; i++)
-        {
-            int number = i;
-            Btn("Theme" + (i + 1), menu.ThemePanel, () => themes.ChangeTheme(number));
-        }
-        Btn("ThemeClose", menu.ThemePanel, menu.OnClickThemeCloseButton);
+        menu.ThemePanel = themes.ThemePanel = ThemePanel(themes.ChangeTheme, menu.OnClickThemeCloseButton);
         menu.canvasQuit = Shown("QuitPanel", null, false);
         Btn("QuitYes", menu.canvasQuit, menu.OnClickQuitAppYes);
         Btn("QuitNo", menu.canvasQuit, menu.OnClickQuitAppNo);
@@ -175,13 +169,7 @@ public static class Scenes
         game.ContinueButton = themes.continueRewardButton.gameObject;
         shown.Add(game.ContinueButton);
 
-        themes.ThemePanel = game.ThemePanel = Shown("ThemePanel", null, false);
-        for (int i = 0; i < palettes.Length; i++)
-        {
-            int number = i;
-            Btn("Theme" + (i + 1), game.ThemePanel, () => themes.ChangeTheme(number));
-        }
-        Btn("ThemeClose", game.ThemePanel, game.OnClickThemeCloseButton);
+        themes.ThemePanel = game.ThemePanel = ThemePanel(themes.ChangeTheme, game.OnClickThemeCloseButton);
         game.TrainingPanel = Shown("TrainingPanel", null, false);
         Btn("TrainingOk", game.TrainingPanel, game.OnClickGOTrainingPanel);
         game.BonusTrainingPanel = Shown("BonusTrainingPanel", null, false);
@@ -223,6 +211,19 @@ public static class Scenes
         var gameObject = new GameObject(name, components);
         gameObject.transform.parent = parent?.transform;
         return gameObject;
+    }
+
+    /// <summary>A button for each theme and a close button.</summary>
+    static GameObject ThemePanel(Action<int> changeTheme, UnityAction close)
+    {
+        var panel = Shown("ThemePanel", null, false);
+        for (int i = 0; i < palettes.Length; i++)
+        {
+            int number = i;
+            Btn("Theme" + (i + 1), panel, () => changeTheme(number));
+        }
+        Btn("ThemeClose", panel, close);
+        return panel;
     }
 
     static GameObject Shown(string name, GameObject parent, bool active)

@@ -11,19 +11,6 @@ using Xunit;
 
 public class BoardTests : PlayerTest
 {
-    static readonly string[] lineOfThree =
-    {
-        ". . . . . . . . .",
-        ". . . . . . . . .",
-        ". . . . . . . . .",
-        ". . . . . . . . .",
-        ". . . . . . . . .",
-        ". . . . . . . . .",
-        ". . . . . . . . .",
-        ". . . . . . . . .",
-        "1 1 . . . 1 . . .",
-    };
-
     /// <summary>
     /// Full but for the bottom-left and top-right cells, with no two equal cubes side by side, so no
     /// cube that lands there can make a line.

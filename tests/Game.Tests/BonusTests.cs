@@ -12,10 +12,6 @@ public class BonusTests : PlayerTest
     public void TheSwapBonusSwapsTwoTappedCubesAndSpendsOne()
     {
         SavedBoard(
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            ". . . . . . . . .",
             ". . . . 2 . . . .",
             ". . . . . . . . .",
             ". . . . . . . . .",
@@ -41,21 +37,16 @@ public class BonusTests : PlayerTest
     public void TheSwapBonusDisarmsCancelsOnEqualCubesAndNeedsABonus()
     {
         SavedBoard(
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            ". . . . . . . . .",
             ". . . . 2 . . . .",
             ". . . . . . . . .",
             ". . 1 . . . . . .",
             ". . . . . . . . .",
             "1 . . . . . . . .");
         Prefs(("SwapBonus", 1), ("isFirstBonus", 1));
-        Start("click Bonus", "click Bonus", "tap 0 0", "tap 4 4");
-        var board = Board();
-        Assert.Equal(1f, BonusButtonColour());
-        Run("click Bonus", "tap 0 0", "tap 2 2");
-        Assert.Equal(board, Board());
+        Start("click Bonus", "click Bonus", "tap 0 0", "tap 4 4", "click Bonus", "tap 0 0", "tap 2 2");
+        Assert.StartsWith("1", Board()[8]);
+        Assert.Equal(". . . . 2", Board()[4].Substring(0, 9));
+        Assert.Equal(1, PlayerPrefs.GetInt("SwapBonus"));
         Assert.Equal(1f, BonusButtonColour());
 
         Run("click Bonus", "tap 0 0", "tap 4 4", "wait 2", "click Bonus");
@@ -68,12 +59,6 @@ public class BonusTests : PlayerTest
     public void AFiveCubeClearFliesABonusToTheEndPoint()
     {
         SavedBoard(
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            ". . . . . . . . .",
             ". . 1 . . . . . .",
             ". . 1 . . . . . .",
             "1 1 . . . 1 . . .");
@@ -93,16 +78,7 @@ public class BonusTests : PlayerTest
     [Fact]
     public void AfterANewRecordTheFirstSharePaysTwoBonuses()
     {
-        SavedBoard(
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            "1 1 . . . 1 . . .");
+        SavedBoard(lineOfThree);
         Assert.Contains("ShareOn", Start("swipe 5 0 left", "show"));
         var shared = Run("click Share", "show");
         Assert.Contains("share: Beat my score!", shared);

@@ -42,9 +42,16 @@ public abstract class PlayerTest : IDisposable
         PlayerPrefs.Save();
     }
 
-    /// <summary>A saved game to resume: nine rows from the top as show prints them.</summary>
+    /// <summary>The two cubes at the left and the one at the right make a line of three with a swipe.</summary>
+    protected static readonly string[] lineOfThree = { "1 1 . . . 1 . . ." };
+
+    /// <summary>
+    /// A saved game to resume, past the tutorial: rows as show prints them, the bottom row last; rows
+    /// not given above them are empty.
+    /// </summary>
     protected static void SavedBoard(params string[] rows)
     {
+        rows = Enumerable.Repeat(". . . . . . . . .", 9 - rows.Length).Concat(rows).ToArray();
         LoadGame.savedGames = new List<TileSprite>();
         for (int col = 0; col < 9; col++)
         {

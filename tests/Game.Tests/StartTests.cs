@@ -32,16 +32,7 @@ public class StartTests : PlayerTest
     [Fact]
     public void ASwipeSlidesTheCubeToTheLastFreeCellThenTheNextCubesLand()
     {
-        SavedBoard(
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            ". . . . . . . . .",
-            "5 . . . 3 . . . .");
+        SavedBoard("5 . . . 3 . . . .");
         Start("swipe 4 0 left");
         Assert.StartsWith("5 3 .", Board()[8]);
         Assert.Equal(4, Cubes());
