@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Advertisements
 {
-    public enum ShowResult { Failed, Skipped, Finished }
+    public enum ShowResult { Failed, Finished }
 
     public class ShowOptions
     {
@@ -16,7 +16,7 @@ namespace UnityEngine.Advertisements
     {
         static readonly HashSet<string> ready = new HashSet<string>();
 
-        public static bool isInitialized { get; private set; }
+        static bool isInitialized;
 
         internal static void Reset()
         {

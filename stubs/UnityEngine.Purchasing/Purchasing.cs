@@ -5,10 +5,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum PurchaseFailureReason { PurchasingUnavailable, PaymentDeclined, Unknown }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum ProductType { NonConsumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum PurchaseFailureReason { PaymentDeclined }
+    public enum InitializationFailureReason { PurchasingUnavailable }
 
     public interface IStoreListener
     {

@@ -91,8 +91,7 @@ namespace UnityEngine
             {
                 foreach (var routine in behaviour.routines.ToArray())
                 {
-                    if (!behaviour.gameObject.activeInHierarchy) behaviour.routines.Clear();
-                    else if (routine.Due && behaviour.routines.Contains(routine)) Guard(() => { if (!routine.Step()) behaviour.routines.Remove(routine); });
+                    if (routine.Due && behaviour.routines.Contains(routine)) Guard(() => { if (!routine.Step()) behaviour.routines.Remove(routine); });
                 }
             }
             Flush();

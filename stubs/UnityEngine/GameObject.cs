@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.GameObject: name, tag, layer, active state, components.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -33,10 +34,12 @@ namespace UnityEngine
 
         public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
+        /// <summary>Activating wakes what has not woken yet; deactivating stops the coroutines below.</summary>
         public void SetActive(bool value)
         {
             active = value;
             if (value) Engine.AwakeActive();
+            else Engine.objects.FindAll(o => o.transform.IsChildOf(transform)).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList().ForEach(b => b.routines.Clear());
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));

@@ -18,7 +18,7 @@ namespace UnityEngine
         public Vector2 position;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Ended, Canceled }
 
     public enum KeyCode { None, Escape }
 

@@ -11,9 +11,10 @@ namespace UnityEngine
 {
     public class Sprite : Object
     {
+        Rect rect;
+        float pixelsPerUnit;
+
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public float pixelsPerUnit { get; private set; }
         public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>

@@ -17,7 +17,6 @@ namespace UnityEngine
         {
             achievements.Clear();
             scores.Clear();
-            localUser.authenticated = false;
         }
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
@@ -44,12 +43,6 @@ namespace UnityEngine
 
     public class LocalUser
     {
-        public bool authenticated { get; internal set; }
-
-        public void Authenticate(Action<bool> callback)
-        {
-            authenticated = true;
-            callback(true);
-        }
+        public void Authenticate(Action<bool> callback) => callback(true);
     }
 }
