@@ -21,17 +21,12 @@ namespace UnityEngine
             new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture.name };
     }
 
-    public class Renderer : Component
-    {
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
-    }
-
-    public class SpriteRenderer : Renderer
+    public class SpriteRenderer : Component
     {
         public Sprite sprite;
         public Color color = Color.white;
 
-        public override Bounds bounds => new Bounds(transform.position, sprite == null ? Vector3.zero : sprite.bounds.size);
+        public Bounds bounds => new Bounds(transform.position, sprite == null ? Vector3.zero : sprite.bounds.size);
     }
 
     public enum TextureFormat { ARGB32 }
