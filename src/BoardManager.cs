@@ -272,7 +272,7 @@ public class BoardManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Overwrites the whole save and marks a game as in progress; GameOver clears that mark.
+    /// Overwrites the whole save and its score and marks a game as in progress; GameOver clears that mark.
     /// </summary>
     private void SaveGame()
     {
@@ -282,6 +282,7 @@ public class BoardManager : MonoBehaviour
             LoadGame.savedGames.Add(tileToChange[i].tileSprite);
         }
         LoadGame.Save();
+        PlayerPrefs.SetInt("Score", St.Score);
         PlayerPrefs.SetInt("savedgame", 1);
         PlayerPrefs.Save();
     }
@@ -408,6 +409,7 @@ public class BoardManager : MonoBehaviour
             emptyTiles.Add(list[random]);
             list.Remove(list[random]);
         }
+        SaveGame();
        
     }
   

@@ -72,6 +72,19 @@ public class BoardTests : PlayerTest
         Assert.Contains("Score: 30", Start("show"));
         Assert.Equal("game", Engine.sceneName);
         Assert.Equal(board, Board());
+
+        // A game continued after the rewarded ad is saved at once, with its score.
+        GameOver();
+        Run("click ContinueReward");
+        board = Board();
+        Assert.Contains("Score: 120", Start("show"));
+        Assert.Equal(board, Board());
+
+        // A new game saves its own score of 0, not the last game's.
+        GameOver();
+        Run("click Home", "click Play");
+        Assert.Contains("Score: 0", Start("show"));
+        Assert.Equal("game", Engine.sceneName);
     }
 
     [Fact]
