@@ -434,6 +434,7 @@ public class BoardManager : MonoBehaviour
         GPSandADS.Instance.HideBanner();
         GameManager.Instance.TakeScreenshot();
         yield return new WaitForSeconds(0.5f);
+        GameManager.Instance.MenuButton.SetActive(true);
         if (emptyTiles.Count == 0)
         {
             SFXManager.Instance.PlaySoundGameOver();

@@ -75,17 +75,21 @@ public class GameManager : MonoBehaviour
 
         nativeShare = gameObject.GetComponent<NativeShare>();
 
-        // A missing "isFirstPlay" key reads as 0, so the tutorial and the start gift repeat on
-        // every scene load until OnClickGOTrainingPanel stores 1.
+        // A missing "isFirstPlay" key reads as 0, so the tutorial repeats on every scene load until
+        // OnClickGOTrainingPanel stores 1; the start gift comes only while the key is missing.
         if (PlayerPrefs.GetInt("isFirstPlay") == 0)
         {
             TrainingPanel.SetActive(true);
 
             // Adds the start gift to the swap bonus and saves it right away, so it is kept even if
-            // the tutorial is never finished.
-            St.SwapBonus += startGift;
-            PlayerPrefs.SetInt("SwapBonus", St.SwapBonus);
-            PlayerPrefs.Save();
+            // the tutorial is never finished. Storing "isFirstPlay" as 0 marks the gift as given.
+            if (!PlayerPrefs.HasKey("isFirstPlay"))
+            {
+                St.SwapBonus += startGift;
+                PlayerPrefs.SetInt("SwapBonus", St.SwapBonus);
+                PlayerPrefs.SetInt("isFirstPlay", 0);
+                PlayerPrefs.Save();
+            }
 
         }
     }
@@ -156,9 +160,8 @@ public class GameManager : MonoBehaviour
         // same place screenShotPath points to.
         ScreenCapture.CaptureScreenshot(ScreenshotName);
 
-        // The capture is written at the end of the frame, so the menu button is shown again before
-        // the image is taken and may still appear in it.
-        MenuButton.SetActive(true);
+        // The capture is written at the end of the frame, so the menu button stays hidden until
+        // BoardManager.GameOver has waited for it.
     }
 
     public void LoadSprite()

@@ -30,7 +30,7 @@ public class LoadGame {
         // Only primitives, enums, strings, decimals, types from TileSprite's assembly, and arrays
         // or List<> of these are bound. Any other type throws SerializationException.
         bf.Binder = new SavedGamesBinder();
-        FileStream file = File.Open(Application.persistentDataPath + "/savedGames.gf", FileMode.Open);
+        using FileStream file = File.Open(Application.persistentDataPath + "/savedGames.gf", FileMode.Open);
         LoadGame.savedGames = (List<TileSprite>)bf.Deserialize(file);
         file.Close();
       } else

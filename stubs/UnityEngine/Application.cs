@@ -58,6 +58,7 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out var value) && value is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) => Prefs.TryGetValue(key, out var value) && value is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out var value) && value is string s ? s : defaultValue;
+        public static bool HasKey(string key) => Prefs.ContainsKey(key);
         public static void SetInt(string key, int value) => Prefs[key] = value;
         public static void SetFloat(string key, float value) => Prefs[key] = value;
         public static void SetString(string key, string value) => Prefs[key] = value;
