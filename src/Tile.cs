@@ -167,13 +167,13 @@ public class Tile : MonoBehaviour
         render2.sprite = render.sprite;
         render.sprite = tempSprite;
 
-        Tile tempTile = render2.GetComponent<Tile>();
-        TileSprite tempTileSprite = tempTile.tileSprite;
+        Tile otherTile = render2.GetComponent<Tile>();
+        TileSprite tempTileSprite = otherTile.tileSprite;
 
-        tempTile.tileSprite = tileSprite;
+        otherTile.tileSprite = tileSprite;
         tileSprite = tempTileSprite;
 
-        tempTile.ClearAllMatches();
+        otherTile.ClearAllMatches();
         ClearAllMatches();
         StartCoroutine("NextMove");
 
@@ -203,7 +203,7 @@ public class Tile : MonoBehaviour
     /// </summary>
     public void Moving(Vector2 castDir)
     {
-        List<GameObject> tileNoMatch = new List<GameObject>();
+        List<GameObject> emptyCells = new List<GameObject>();
         int layerMask = 1 << 9;
         BoxCollider2D myBox = gameObject.GetComponent<BoxCollider2D>();
         // Each collider is disabled during its own cast so the ray does not report the cell it
@@ -213,15 +213,15 @@ public class Tile : MonoBehaviour
         myBox.enabled = true;
         while (hit.collider != null && hit.collider.GetComponent<Tile>().tileSprite == TileSprite.empty)
         {
-            tileNoMatch.Add(hit.collider.gameObject);
+            emptyCells.Add(hit.collider.gameObject);
             BoxCollider2D curBox = hit.collider.gameObject.GetComponent<BoxCollider2D>();
             curBox.enabled = false;
             hit = Physics2D.Raycast(hit.collider.transform.position, castDir, 1f, layerMask);
             curBox.enabled = true;
         }
-        if (tileNoMatch.Count >= 1)
+        if (emptyCells.Count >= 1)
         {
-            Tile endTile = tileNoMatch[tileNoMatch.Count - 1].GetComponent<Tile>();
+            Tile endTile = emptyCells[emptyCells.Count - 1].GetComponent<Tile>();
             SwapSprite(this, endTile);
             endTile.ClearAllMatches();
             StartCoroutine("NextMove");
@@ -233,7 +233,7 @@ public class Tile : MonoBehaviour
 
     private List<GameObject> FindMatch(Vector2 castDir)
     {
-        List<GameObject> tileNoMatch = new List<GameObject>();
+        List<GameObject> matchingTiles = new List<GameObject>();
         int layerMask = 1 << 9;
         BoxCollider2D myBox = gameObject.GetComponent<BoxCollider2D>();
         myBox.enabled = false;
@@ -241,32 +241,32 @@ public class Tile : MonoBehaviour
         myBox.enabled = true;
         while (hit.collider != null && hit.collider.GetComponent<Tile>().tileSprite == tileSprite)
         {
-            tileNoMatch.Add(hit.collider.gameObject);
+            matchingTiles.Add(hit.collider.gameObject);
             BoxCollider2D curBox = hit.collider.gameObject.GetComponent<BoxCollider2D>();
             curBox.enabled = false;
             hit = Physics2D.Raycast(hit.collider.transform.position, castDir, 1f, layerMask);
             curBox.enabled = true;
         }
-        return tileNoMatch;
+        return matchingTiles;
     }
 
     private void ClearMatch(Vector2[] paths)
     {
-        List<GameObject> tileNoMatch = new List<GameObject>();
+        List<GameObject> matchingTiles = new List<GameObject>();
         for (int i = 0; i < paths.Length; i++)
         {
-            tileNoMatch.AddRange(FindMatch(paths[i]));
+            matchingTiles.AddRange(FindMatch(paths[i]));
         }
         // Two matching neighbours plus this tile make a line of three. Both directions on an axis
         // add up, so one on the left and one on the right qualifies.
-        if (tileNoMatch.Count >= 2)
+        if (matchingTiles.Count >= 2)
         {
-            for (int i = 0; i < tileNoMatch.Count; i++)
+            for (int i = 0; i < matchingTiles.Count; i++)
             {
-                StartCoroutine(EndAnimationDelay(tileNoMatch[i].GetComponent<SpriteRenderer>().sprite, tileNoMatch[i].GetComponent<Tile>()));
+                StartCoroutine(EndAnimationDelay(matchingTiles[i].GetComponent<SpriteRenderer>().sprite, matchingTiles[i].GetComponent<Tile>()));
             }
             matchFound = true;
-            countMatch += tileNoMatch.Count;
+            countMatch += matchingTiles.Count;
         }
     }
 
