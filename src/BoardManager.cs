@@ -199,14 +199,14 @@ public class BoardManager : MonoBehaviour
             {
                 // Each cell sits one tile size plus 0.05 apart, e.g. a 1-unit tile gives cells at
                 // x, x+1.05, x+2.10.
-                GameObject tiles = Instantiate(tile, new Vector3(startX + (xOffset * i), startY + (yOffset * j), 0), tile.transform.rotation);
-                this.tiles[i, j] = tiles;
-                tiles.transform.parent = transform;
-                tiles.GetComponent<Tile>().UniqId = id;
-                tiles.name = "" + id;
+                GameObject newTile = Instantiate(tile, new Vector3(startX + (xOffset * i), startY + (yOffset * j), 0), tile.transform.rotation);
+                tiles[i, j] = newTile;
+                newTile.transform.parent = transform;
+                newTile.GetComponent<Tile>().UniqId = id;
+                newTile.name = "" + id;
                 id++;
-                emptyTiles.Add(tiles.GetComponent<Tile>());
-                tileToChange.Add(tiles.GetComponent<Tile>());
+                emptyTiles.Add(newTile.GetComponent<Tile>());
+                tileToChange.Add(newTile.GetComponent<Tile>());
             }
         }
         ThemeManagerGame.Instance.ChangeTheme(PlayerPrefs.GetInt("theme"));
@@ -229,12 +229,12 @@ public class BoardManager : MonoBehaviour
         {
             for (int j = 0; j < ySize; j++)
             {
-                GameObject tiles = Instantiate(tile, new Vector3(startX + (xOffset * i), startY + (yOffset * j), 0), tile.transform.rotation);
-                this.tiles[i, j] = tiles;
-                tiles.transform.parent = transform;
-                Tile loadedTile = tiles.GetComponent<Tile>();
+                GameObject newTile = Instantiate(tile, new Vector3(startX + (xOffset * i), startY + (yOffset * j), 0), tile.transform.rotation);
+                tiles[i, j] = newTile;
+                newTile.transform.parent = transform;
+                Tile loadedTile = newTile.GetComponent<Tile>();
                 loadedTile.UniqId = id;
-                tiles.name = "" + id;
+                newTile.name = "" + id;
                 loadedTile.tileSprite = LoadGame.savedGames[id];
                 switch (loadedTile.tileSprite)
                 {
@@ -254,12 +254,12 @@ public class BoardManager : MonoBehaviour
                         loadedTile.Render.sprite = characters[4];
                         break;
                     case TileSprite.empty:
-                        emptyTiles.Add(tiles.GetComponent<Tile>());
+                        emptyTiles.Add(newTile.GetComponent<Tile>());
                         break;
                     default:
                         break;
                 }
-                tileToChange.Add(tiles.GetComponent<Tile>());
+                tileToChange.Add(newTile.GetComponent<Tile>());
                 id++;
             }
         }    
@@ -367,15 +367,15 @@ public class BoardManager : MonoBehaviour
     /// </summary>
     public void AddClearMatchTile(Tile addTile)
     {
-        bool flag = false;
+        bool alreadyEmpty = false;
         foreach (Tile t in emptyTiles)
         {
             if (t.UniqId == addTile.UniqId)
             {
-                flag = true;
+                alreadyEmpty = true;
             }
         }
-        if (!flag)
+        if (!alreadyEmpty)
         {
             emptyTiles.Add(addTile);
             GameManager.Instance.PlusToScore();
