@@ -31,9 +31,7 @@ public class Chest : MonoBehaviour
 
       // Ticks are kept as a decimal string because PlayerPrefs has no 64-bit integer type.
       lastChestOpen = ulong.Parse(PlayerPrefs.GetString("LastChestOpen", "0"));
-      {
-        St.ChestOpened = PlayerPrefs.GetInt("ChestOpened");
-      }
+      St.ChestOpened = PlayerPrefs.GetInt("ChestOpened");
     }
 
     void Update()
@@ -52,7 +50,7 @@ public class Chest : MonoBehaviour
           var ts = result / TimeSpan.TicksPerMillisecond;
           // Remaining seconds. For example, 5 minutes after opening, ts = 300000 and diffTime =
           // 900, which shows "15:00".
-          float diffTime = (float)(msToWait - ts) / 1000;
+          float diffTime = (msToWait - ts) / 1000;
           string value = string.Empty;
           value += ((int)(diffTime / 60)).ToString("00") + ":";
           value += ((int)(diffTime % 60)).ToString("00");
@@ -94,7 +92,7 @@ public class Chest : MonoBehaviour
     {
       var result = (ulong)DateTime.Now.Ticks - lastChestOpen;
       var ts = result / TimeSpan.TicksPerMillisecond;
-      float diffTime = (float)(msToWait - ts) / 1000;
+      float diffTime = (msToWait - ts) / 1000;
       if (diffTime < 0)
       {
          timerText.text = "Ready!";

@@ -7,7 +7,7 @@ public class FixIphoneX : MonoBehaviour
     void Start()
     {
       // Size is 5 × height/width with a floor of 8.5. For example, 1920×1080 portrait gives 8.89.
-      float ratio = (float)Screen.height / (float)Screen.width;
+      float ratio = (float)Screen.height / Screen.width;
       float cameraSize = 1000 * ratio / 200;
       if (cameraSize < 8.5f)
       {

@@ -69,7 +69,7 @@ public class SFXManager : MonoBehaviour
       for(int i = 0; i < 3; i++)
       {
         
-        AudioSources[i] = (AudioSource)gameObject.AddComponent<AudioSource>();
+        AudioSources[i] = gameObject.AddComponent<AudioSource>();
         AudioSources[i].playOnAwake = false;
         AudioSources[i].volume = 0.5f;
         AudioSources[i].pitch = 1f;
@@ -172,7 +172,7 @@ public class SFXManager : MonoBehaviour
           return;
         }
       }
-      AudioSources[countAuS] = (AudioSource)gameObject.AddComponent<AudioSource>();
+      AudioSources[countAuS] = gameObject.AddComponent<AudioSource>();
       AudioSources[countAuS].playOnAwake = false;
       AudioSources[countAuS].volume = 0.5f;
       AudioSources[countAuS].pitch = 1f;

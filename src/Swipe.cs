@@ -19,7 +19,7 @@ public class Swipe : MonoBehaviour
     private bool isDraging;
     private Vector2 startTouch;
     private Vector2 swipeDelta;
-    private float lengthMagnitude = 80f;
+    private float lengthMagnitude = NORMALLENGTHMAGNITUDE;
 
     void Start()
     {

@@ -7,9 +7,7 @@ public class Theme : MonoBehaviour
 {
     static Theme Instance;
     public ColorsTheme[] colors;
-    void
-
-    Awake()
+    void Awake()
     {
       if (Instance != null)
       {
