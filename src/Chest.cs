@@ -46,11 +46,11 @@ public class Chest : MonoBehaviour
         } 
         else
         {
-          var result = (ulong)DateTime.Now.Ticks - lastChestOpen;
-          var ts = result / TimeSpan.TicksPerMillisecond;
-          // Remaining seconds. For example, 5 minutes after opening, ts = 300000 and diffTime =
+          var elapsedTicks = (ulong)DateTime.Now.Ticks - lastChestOpen;
+          var elapsedMs = elapsedTicks / TimeSpan.TicksPerMillisecond;
+          // Remaining seconds. For example, 5 minutes after opening, elapsedMs = 300000 and diffTime =
           // 900, which shows "15:00".
-          float diffTime = (msToWait - ts) / 1000;
+          float diffTime = (msToWait - elapsedMs) / 1000;
           string value = string.Empty;
           value += ((int)(diffTime / 60)).ToString("00") + ":";
           value += ((int)(diffTime % 60)).ToString("00");
@@ -63,10 +63,10 @@ public class Chest : MonoBehaviour
     public void OnClickChest()
     {
       // With int arguments the upper bound is exclusive, so any index 0 to 4 can be picked.
-      int Rew = reward[UnityEngine.Random.Range(0, reward.Length)];
-      MainMenu.Instance.PlusCountBonus(Rew);
-      // Shows Rew popups 0.45 s apart, and each is hidden 1.5 s after it appears.
-      StartCoroutine(SetActiveFalse(BonusText, Rew, 1.5f));
+      int rewardCount = reward[UnityEngine.Random.Range(0, reward.Length)];
+      MainMenu.Instance.PlusCountBonus(rewardCount);
+      // Shows rewardCount popups 0.45 s apart, and each is hidden 1.5 s after it appears.
+      StartCoroutine(SetActiveFalse(BonusText, rewardCount, 1.5f));
       St.ChestOpened++;
       switch(St.ChestOpened)
       {
@@ -90,9 +90,9 @@ public class Chest : MonoBehaviour
 
     bool IsChestReady()
     {
-      var result = (ulong)DateTime.Now.Ticks - lastChestOpen;
-      var ts = result / TimeSpan.TicksPerMillisecond;
-      float diffTime = (msToWait - ts) / 1000;
+      var elapsedTicks = (ulong)DateTime.Now.Ticks - lastChestOpen;
+      var elapsedMs = elapsedTicks / TimeSpan.TicksPerMillisecond;
+      float diffTime = (msToWait - elapsedMs) / 1000;
       if (diffTime < 0)
       {
          timerText.text = "Ready!";

@@ -27,7 +27,7 @@ public class MoveBezie : MonoBehaviour
     {
         // The speed per segment corrects for t not growing with distance: a segment twice the
         // average length gets a factor of 2, so t moves half as fast there.
-        _t += (Time.deltaTime * speed) / _totalLength / GetSpeedByCoordLength(_t);
+        _t += (Time.deltaTime * speed) / _totalLength / GetSpeedByChordLength(_t);
         // Holds the object at the end of the curve once t reaches 1.
         _t = Mathf.Clamp01(_t);
 
@@ -89,7 +89,7 @@ public class MoveBezie : MonoBehaviour
         }
     }
 
-    float GetSpeedByCoordLength(float t)
+    float GetSpeedByChordLength(float t)
     {
         // Maps t to a segment; the clamp keeps t = 1 inside the table.
         int index = (int)(t * subdivs);
